@@ -260,6 +260,7 @@ public class JobDestinationUI : MonoBehaviour {
         PlayerPrefs.SetString("DestinationCompany", _jd.Name);
         _job.DestinationCompanyIcon = FindSpriteName(_jd.Name);
         PlayerPrefs.SetString("DestinationCompanyIcon", FindSpriteName(_jd.Name));
+        PlayerPrefs.SetInt("_id_", _id_);
 
         int taking_i = _id_;
         Debug.Log("RD: " + taking_i);

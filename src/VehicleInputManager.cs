@@ -1,5 +1,4 @@
 using UnityEngine;
-using SSTools;
 
 using System.Collections.Generic;
 

@@ -39,6 +39,7 @@ public class WelcomeSheet : CTSMenuSheet
 	public Color DefaultColor;
 
 	public GameObject BtStart;
+	public GameObject Locked;
 
 	VehicleProperties _current;
 	

@@ -1,0 +1,6 @@
+public enum CTSQuality
+{
+    eLow,
+    eMedium,
+    eHigh
+}

@@ -1,0 +1,2 @@
+// A callback without arguments.
+public delegate void Callback();

@@ -1,0 +1,2 @@
+// A callback that hears one argument.
+public delegate void CallbackArg(object arg);

@@ -1,0 +1,4 @@
+// The sheet showing the driving controls.
+public class ControlsSheet : MenuSheet
+{
+}

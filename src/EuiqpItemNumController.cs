@@ -1,0 +1,13 @@
+using UnityEngine;
+
+// The count beside an equipped item or grenade; hidden for -1.
+public class EuiqpItemNumController : MonoBehaviour
+{
+    public UILabel label;
+
+    public void setNum(int num)
+    {
+        gameObject.SetActive(num >= 0);
+        label.text = num.ToString();
+    }
+}

@@ -1,0 +1,4 @@
+// The sheet asking to leave the game.
+public class ExitGameSheet : MenuSheet
+{
+}

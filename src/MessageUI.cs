@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The message box of the menu.
+public class MessageUI : MonoBehaviour
+{
+}

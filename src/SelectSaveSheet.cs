@@ -1,0 +1,4 @@
+// The sheet to pick a save game.
+public class SelectSaveSheet : MenuSheet
+{
+}

@@ -1,0 +1,7 @@
+public enum Sheet
+{
+    Garage,
+    Option,
+    Company,
+    Shop
+}

@@ -1,0 +1,4 @@
+// The sheet listing the vehicles.
+public class VehiclesSheet : MenuSheet
+{
+}

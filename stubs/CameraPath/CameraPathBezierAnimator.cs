@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Stands in for the Camera Path plug-in's CameraPathBezierAnimator: pathTime is the seconds its path takes.
+public class CameraPathBezierAnimator : MonoBehaviour
+{
+    public float pathTime = 10f;
+}

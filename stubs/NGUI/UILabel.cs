@@ -1,0 +1,15 @@
+// Stands in for NGUI's UILabel: a widget showing a text.
+public class UILabel : UIWidget
+{
+    string mText = "";
+
+    public string text
+    {
+        get { return mText; }
+        set
+        {
+            if (value == null) value = "";
+            if (mText != value) { mText = value; MarkAsChanged(); }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+// Stands in for the vehicle physics package's Axle: the wheels on one axle.
+[System.Serializable]
+public class Axle
+{
+    public Wheel[] wheels = new Wheel[0];
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Stands in for the vehicle physics package's SteeringWheel: the controller it belongs to.
+public class SteeringWheel : MonoBehaviour
+{
+    public CarController carController;
+}
