@@ -1,6 +1,6 @@
+// Stands in for the Camera Path plug-in's CameraPathAnimator (held in fields only).
 using UnityEngine;
 
-// Stands in for the Camera Path plug-in's CameraPathAnimator (held in fields only).
 public class CameraPathAnimator : MonoBehaviour
 {
 }

@@ -1,6 +1,6 @@
+// Stands in for the Camera Path plug-in's CameraPathBezierAnimator: pathTime is the seconds its path takes.
 using UnityEngine;
 
-// Stands in for the Camera Path plug-in's CameraPathBezierAnimator: pathTime is the seconds its path takes.
 public class CameraPathBezierAnimator : MonoBehaviour
 {
     public float pathTime = 10f;

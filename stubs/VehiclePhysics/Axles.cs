@@ -1,6 +1,6 @@
+// Stands in for the vehicle physics package's Axles: the front and rear axle of a vehicle or trailer.
 using UnityEngine;
 
-// Stands in for the vehicle physics package's Axles: the front and rear axle of a vehicle or trailer.
 public class Axles : MonoBehaviour
 {
     public Axle frontAxle = new Axle();

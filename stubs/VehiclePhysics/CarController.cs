@@ -1,7 +1,7 @@
-using UnityEngine;
-
 // Stands in for the vehicle physics package's CarController: each physics step reads GetInput and
 // moves the car along its forward axis; throttle drives it, brakes and air drag slow it.
+using UnityEngine;
+
 public abstract class CarController : MonoBehaviour
 {
     public Drivetrain drivetrain;

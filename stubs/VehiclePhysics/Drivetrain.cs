@@ -1,7 +1,7 @@
-using UnityEngine;
-
 // Stands in for the vehicle physics package's Drivetrain: a plain model of gears, engine speed
 // and fuel. gearRatios hold the whole ratio (final drive included); reverse is negative.
+using UnityEngine;
+
 public class Drivetrain : MonoBehaviour
 {
     public int gear = 2;

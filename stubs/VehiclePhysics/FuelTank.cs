@@ -1,6 +1,6 @@
+// Stands in for the vehicle physics package's FuelTank.
 using UnityEngine;
 
-// Stands in for the vehicle physics package's FuelTank.
 public class FuelTank : MonoBehaviour
 {
     public float tankCapacity = 100f;

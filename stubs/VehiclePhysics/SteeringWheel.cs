@@ -1,6 +1,6 @@
+// Stands in for the vehicle physics package's SteeringWheel: the controller it belongs to.
 using UnityEngine;
 
-// Stands in for the vehicle physics package's SteeringWheel: the controller it belongs to.
 public class SteeringWheel : MonoBehaviour
 {
     public CarController carController;
