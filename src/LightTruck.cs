@@ -37,6 +37,8 @@ public class LightTruck : VehicleInputManager
 	}
 	
 	public override CargoBase DetachCargo(){
+		// restore the empty truck weight
+		rigidbody.mass = _mass;
 		CargoBase cargo = base.DetachCargo();
 
 		if (_myCargo == null) _myCargo = GetComponent<CargoBase>();
@@ -48,9 +50,6 @@ public class LightTruck : VehicleInputManager
 		}
 
 		if (VisualCargo != null) VisualCargo.SetActive(false);
-
-		// restore the empty truck weight
-		rigidbody.mass = _mass;
 
 		return cargo;
 	}

@@ -247,7 +247,7 @@ public class DrivingTests
         Assert.True(cargo.CargoCenter == cen && !c.activeSelf && truck.VisualCargo.activeSelf && own.CargoRenderer.sharedMaterials[1] == red);
         Assert.Equal(new[] { 6500f, 7000f, 3f }, new[] { truck.rigidbody.mass, dt.totalMass, truck.allWheels.Length });
         Assert.Same(cargo, truck.DetachCargo());
-        Assert.Equal(new[] { 5000f, 6500f, 2f }, new[] { truck.rigidbody.mass, dt.totalMass, truck.allWheels.Length });
+        Assert.Equal(new[] { 5000f, 5000f, 2f }, new[] { truck.rigidbody.mass, dt.totalMass, truck.allWheels.Length });
         Assert.True(!truck.VisualCargo.activeSelf && own.CargoRenderer.sharedMaterials[1] == def);
         cargo.ActivatePickup(false);
         Assert.False(cargo.collider.enabled || cargo.Effect.activeSelf);
