@@ -34,6 +34,7 @@ public class DrivingTests
     static void Truck(int gearbox = 2)
     {
         EngineHost.Reset();
+        heard = "";
         cam = TestWorld.Add<Camera>(TestWorld.Go("Camera"));
         TestWorld.Add<CameraSmoothFollow>(cam.gameObject);
         TestWorld.Add<CameraFreeView>(cam.gameObject);
@@ -221,6 +222,15 @@ public class DrivingTests
         truck.rigidbody.velocity = truck.transform.forward * 2f;
         EngineHost.RunFrames(1);
         Assert.Equal("+-+-+-", heard);
+        foreach (float v in new[] { 4.5f, 6f })
+        {
+            Assert.Equal("+-+-+-", heard);
+            truck.rigidbody.velocity = truck.transform.forward * v;
+            EngineHost.RunFrames(1);
+            truck.SetCruiseControl(Heard);
+        }
+        Run(-1f, 0.3f);
+        Assert.True(heard == "+-+-+-+-" && dt.velo > 3f);
     }
 
     [Fact]
