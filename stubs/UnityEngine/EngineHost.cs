@@ -58,17 +58,17 @@ namespace UnityEngine
         {
             inFrame = true;
             Time.Advance();
-            Each(mb => { if (!mb.started) { mb.started = true; Messages.Call(mb, "Start", null, false); } }, true);
-            Each(mb => Messages.Call(mb, "FixedUpdate", null, false));
-            Each(mb => Messages.Call(mb, "Update", null, false));
+            Each(mb => { if (!mb.started) { mb.started = true; Messages.Call(mb, "Start", null); } }, true);
+            Each(mb => Messages.Call(mb, "FixedUpdate", null));
+            Each(mb => Messages.Call(mb, "Update", null));
             foreach (Invocation inv in invokes.ToArray())
             {
                 if (inv.due > Time.time || !invokes.Contains(inv)) continue;
                 if (inv.repeat < 0) invokes.Remove(inv); else inv.due += Math.Max(inv.repeat, 1e-4f);
-                if (inv.mb) Messages.Call(inv.mb, inv.method, null, false);
+                if (inv.mb) Messages.Call(inv.mb, inv.method, null);
             }
             Resume(false);
-            Each(mb => Messages.Call(mb, "LateUpdate", null, false));
+            Each(mb => Messages.Call(mb, "LateUpdate", null));
             Resume(true);
             Input.EndFrame();
             foreach (var d in doomed.ToArray())
@@ -95,8 +95,8 @@ namespace UnityEngine
         internal static void Wake(Component c)
         {
             if (!(c is MonoBehaviour mb) || mb.destroyed) return;
-            if (!mb.awoken) { mb.awoken = true; Messages.Call(mb, "Awake", null, false); }
-            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnEnable", null, false);
+            if (!mb.awoken) { mb.awoken = true; Messages.Call(mb, "Awake", null); }
+            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Messages.Call(mb, "OnEnable", null);
         }
 
         internal static void Activate(GameObject go)
@@ -112,7 +112,7 @@ namespace UnityEngine
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour mb && mb.awoken)
                 {
-                    if (mb.enabled) Messages.Call(mb, "OnDisable", null, false);
+                    if (mb.enabled) Messages.Call(mb, "OnDisable", null);
                     StopCoroutines(mb, r => true);
                 }
             foreach (Transform t in go.transform.children.ToArray()) Deactivate(t.gameObject);
@@ -141,7 +141,7 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 if (c is Behaviour b && c.gameObject.activeInHierarchy && c is MonoBehaviour mb && mb.awoken && b.enabled)
-                    Messages.Call(mb, "OnDisable", null, false);
+                    Messages.Call(mb, "OnDisable", null);
                 Kill(c);
                 c.gameObject.components.Remove(c);
             }
@@ -154,7 +154,7 @@ namespace UnityEngine
             {
                 StopCoroutines(mb, r => true);
                 invokes.RemoveAll(i => i.mb == mb);
-                if (mb.awoken) Messages.Call(mb, "OnDestroy", null, false);
+                if (mb.awoken) Messages.Call(mb, "OnDestroy", null);
             }
             c.destroyed = true;
         }

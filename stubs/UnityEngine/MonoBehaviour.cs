@@ -76,7 +76,7 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool Call(MonoBehaviour mb, string name, object arg, bool message)
+        internal static bool Call(MonoBehaviour mb, string name, object arg)
         {
             MethodInfo m = Find(mb.GetType(), name, arg != null);
             if (m == null) return false;

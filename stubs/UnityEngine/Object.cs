@@ -143,7 +143,7 @@ namespace UnityEngine
             if (!activeInHierarchy) return;
             bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && !c.destroyed) received |= Messages.Call(mb, methodName, value, true);
+                if (c is MonoBehaviour mb && !c.destroyed) received |= Messages.Call(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
@@ -225,7 +225,7 @@ namespace UnityEngine
                 if (_enabled == value) return;
                 _enabled = value;
                 if (this is MonoBehaviour mb && go.activeInHierarchy && mb.awoken)
-                    Messages.Call(mb, value ? "OnEnable" : "OnDisable", null, false);
+                    Messages.Call(mb, value ? "OnEnable" : "OnDisable", null);
             }
         }
     }
