@@ -1,5 +1,5 @@
 // Values handed from one level to the next.
 public static class CTSGlobals
 {
-    public static string NextLevelName;
+	public static string NextLevelName;
 }

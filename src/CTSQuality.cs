@@ -1,6 +1,6 @@
 public enum CTSQuality
 {
-    eLow,
-    eMedium,
-    eHigh
+	eLow,
+	eMedium,
+	eHigh
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 // Base of the scene's game manager; the last awakened one is the instance.
 public class GameManager : MonoBehaviour
 {
-    static GameManager _instance;
+	static GameManager _instance;
 
-    public static GameManager Instance() { return _instance; }
+	public static GameManager Instance() { return _instance; }
 
-    protected virtual void Awake() { _instance = this; }
+	protected virtual void Awake() { _instance = this; }
 }

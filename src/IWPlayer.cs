@@ -3,7 +3,7 @@ using UnityEngine;
 // The player in the world; the last awakened one is the instance.
 public class IWPlayer : MonoBehaviour
 {
-    public static IWPlayer Instance;
+	public static IWPlayer Instance;
 
-    void Awake() { Instance = this; }
+	void Awake() { Instance = this; }
 }

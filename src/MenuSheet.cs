@@ -3,19 +3,19 @@ using UnityEngine;
 // A menu screen that the MenuManager fades in and out.
 public class MenuSheet : MonoBehaviour
 {
-    public virtual void ActivateSheet()
-    {
-    }
+	public virtual void ActivateSheet()
+	{
+	}
 
-    public virtual void DeactivateSheet()
-    {
-    }
+	public virtual void DeactivateSheet()
+	{
+	}
 
-    public virtual void OnFadeInStarted()
-    {
-    }
+	public virtual void OnFadeInStarted()
+	{
+	}
 
-    public virtual void OnFadeInCompleted()
-    {
-    }
+	public virtual void OnFadeInCompleted()
+	{
+	}
 }

@@ -3,5 +3,5 @@ using UnityEngine;
 // A paint for the vehicle body.
 public class PaintProperties
 {
-    public Material Mat;
+	public Material Mat;
 }

@@ -1,7 +1,7 @@
 public enum Sheet
 {
-    Garage,
-    Option,
-    Company,
-    Shop
+	Garage,
+	Option,
+	Company,
+	Shop
 }

@@ -3,6 +3,6 @@ using UnityEngine;
 // Attaches a value to a game object.
 public class Tag : MonoBehaviour
 {
-    public int IntValue;
-    public object ObjectValue;
+	public int IntValue;
+	public object ObjectValue;
 }
