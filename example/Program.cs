@@ -1,5 +1,5 @@
 // The start, doing Unity's part: builds the main menu as its scene holds it, registers the levels it loads,
-// runs the frames and prints the screen. Server: APIManager.BaseUrl (env GAME_SERVER_URL).
+// runs the frames and prints the screen and the open sheets. Server: APIManager.BaseUrl (env GAME_SERVER_URL).
 // Arguments are clicks: a welcome sheet button ("BtRight") or Object.Message ("BuyFuelUI.OnOk").
 using System;
 using System.Threading;
@@ -10,9 +10,9 @@ public static class Program
     static WelcomeSheet w;
     static string shown;
 
-    static T Add<T>(Transform parent, bool active = true) where T : Component
+    static T Add<T>(Transform parent, bool active = true, string name = null) where T : Component
     {
-        GameObject go = new GameObject(typeof(T).Name);
+        GameObject go = new GameObject(name ?? typeof(T).Name);
         go.transform.parent = parent;
         go.SetActive(active);
         return go.AddComponent<T>();
@@ -43,9 +43,9 @@ public static class Program
         WidgetHelper lk = Add<WidgetHelper>(t);
         lk.Widgets = new UIWidget[] { Add<UILabel>(lk.transform) };
         w.Locked = lk.gameObject;
-        w.ProfileSheet = Add<MenuSheet>(r, false);
-        w.OptionsSheet = Add<MenuSheet>(r, false);
-        w.ShopSheet = Add<MenuSheet>(r, false);
+        w.ProfileSheet = Add<MenuSheet>(r, false, "ProfileSheet");
+        w.OptionsSheet = Add<MenuSheet>(r, false, "OptionsSheet");
+        w.ShopSheet = Add<MenuSheet>(r, false, "ShopSheet");
         w.ExitGame = Add<ExitGameSheet>(r, false);
         w.Controls = Add<ControlsSheet>(r, false);
         w.ProfileAnim_ = Add<CameraPathBezierAnimator>(r);
@@ -81,6 +81,8 @@ public static class Program
                 + " " + w.ItemPrice.text + (w.Locked.activeSelf ? " (" + ((UILabel)w.Locked.GetComponent<WidgetHelper>().Widgets[0]).text + ")" : "")
                 + " | " + m.Notification.Label.text;
             if (MessageManager.Instance.Box.gameObject.activeSelf) s += " | " + MessageManager.Instance.Text.text;
+            foreach (MenuSheet sheet in m.GetComponentsInChildren<MenuSheet>()) s += " | " + sheet.name;
+            if (w.BuyFuel.gameObject.activeSelf) s += " | " + w.BuyFuel.name;
         }
         if (s != shown) Console.WriteLine(shown = s);
     }

@@ -197,7 +197,7 @@ public class JobDestinationUI : MonoBehaviour {
 			ut.onChange.Add(new EventDelegate(this.OnSelectionChanged));
 
             // select first one automatically
-            if (_selected == null) { _selected = ut; _jd = jd; }
+            if (_selected == null) { _selected = ut; _jd = jd; _id_ = jd.Idx; }
 		}
 
 		// Roll up vehicle camera

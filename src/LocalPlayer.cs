@@ -91,14 +91,23 @@ public class LocalPlayer : MonoBehaviour
 		return s;
 	}
 
+	private static readonly string[] Keys= { "VehicleID", "Funds", "Jobs", "Fuel", "FuelPrice", "AdValue", "Token",
+		"Rated", "GameQuality", "Items", "Iap", "Used", "V" };
+
 	private bool Read(string save, GameData data)
 	{
 		if (string.IsNullOrEmpty(save)) return false;
 		CultureInfo c= CultureInfo.InvariantCulture;
-		foreach (string line in save.Split('\n'))
+		string[] lines= save.Split('\n');
+		// The whole text is checked before anything is assigned.
+		foreach (string line in lines)
 		{
 			int eq= line.IndexOf('=');
-			if (eq < 0) return false;
+			if (eq < 0 || System.Array.IndexOf(Keys, line.Substring(0, eq)) < 0) return false;
+		}
+		foreach (string line in lines)
+		{
+			int eq= line.IndexOf('=');
 			string v= line.Substring(eq + 1);
 			switch (line.Substring(0, eq))
 			{
@@ -123,7 +132,6 @@ public class LocalPlayer : MonoBehaviour
 					vp.Jobs= int.Parse(f[3]);
 					vp.Mileage= int.Parse(f[4]);
 					break;
-				default: return false;
 			}
 		}
 		return true;

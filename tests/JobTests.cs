@@ -206,6 +206,19 @@ public class JobTests
     }
 
     [Fact]
+    public void ReopenedListTakesFirstCellWithoutClick()
+    {
+        Scene();
+        Open(NewJob(3000, 0, 1, 2));
+        Cell(2).gameObject.SendMessage("OnClick");
+        take.SendMessage("OnClick");
+        Open(NewJob(3000, 1, 0));
+        take.SendMessage("OnClick");
+        Assert.Equal(1, PlayerPrefs.GetInt("_id_"));
+        Assert.Equal("Nobody Ltd", PlayerPrefs.GetString("DestinationCompany"));
+    }
+
+    [Fact]
     public void SkippedIdxValuesGetNoCell()
     {
         Scene();

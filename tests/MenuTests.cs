@@ -231,6 +231,15 @@ public class MenuTests
         Assert.True(Has(m, "errNoProfile") && Has(m, "Profile does not exist!"));
         Assert.Equal(1, m.L.ActiveProfile.ID);
 
+        // A damaged server save changes nothing.
+        GameServer.Profiles[1].SaveKey = "newer";
+        GameServer.Profiles[1].Save = "Funds=12\nVehicleID=3\nBogus=1";
+        m.L.Online = false;
+        Back(m);
+        Until(m, () => Has(m, "Unable to load server save game!"));
+        Assert.Equal(1000, m.L.Funds);
+        Assert.Equal(0, m.L.VehicleID);
+
         // No server: the message box.
         Fresh(null);
         GameServer.Stop();

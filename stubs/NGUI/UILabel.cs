@@ -1,7 +1,7 @@
 // Stands in for NGUI's UILabel: a widget showing a text.
 public class UILabel : UIWidget
 {
-    string mText = "";
+    [UnityEngine.SerializeField] string mText = "";
 
     public string text
     {

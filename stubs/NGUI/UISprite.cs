@@ -1,7 +1,7 @@
 // Stands in for NGUI's UISprite: a widget showing one sprite of an atlas, by name.
 public class UISprite : UIWidget
 {
-    string mSpriteName;
+    [UnityEngine.SerializeField] string mSpriteName;
 
     public string spriteName
     {

@@ -5,7 +5,7 @@ public class UIWidget : MonoBehaviour
 {
     public bool mChanged = true;
 
-    Color mColor = Color.white;
+    [SerializeField] Color mColor = Color.white;
     UIPanel mPanel;
 
     public Color color
