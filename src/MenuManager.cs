@@ -39,7 +39,6 @@ public class MenuManager : MonoBehaviour
 				SetAlpha(from, 1f - t / FadeTime);
 				yield return null;
 			}
-			from.DeactivateSheet();
 			from.gameObject.SetActive(false);
 		}
 		while (Time.time < showAt) yield return null;

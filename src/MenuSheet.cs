@@ -7,10 +7,6 @@ public class MenuSheet : MonoBehaviour
 	{
 	}
 
-	public virtual void DeactivateSheet()
-	{
-	}
-
 	public virtual void OnFadeInStarted()
 	{
 	}

@@ -8,7 +8,6 @@ public class PlayerInput : MonoBehaviour
 	public int Gear;
 	public bool DirLeft;
 	public bool DirRight;
-	public bool DirLit;
 
 	private int _gearbox;
 	private Drivetrain _drivetrain;
@@ -47,7 +46,6 @@ public class PlayerInput : MonoBehaviour
 	{
 		DirLeft = left;
 		DirRight = right;
-		DirLit = lit;
 	}
 
 	void Update()

@@ -311,14 +311,26 @@ public class DrivingTests
         Assert.False(m.gameObject.activeSelf);
     }
 
+    // A screen with a label on each of its UILabel fields.
+    static T Screen<T>() where T : MonoBehaviour
+    {
+        T lcd = TestWorld.Add<T>(TestWorld.Go("LCD"));
+        foreach (var f in typeof(T).GetFields())
+            if (f.FieldType == typeof(UILabel)) f.SetValue(lcd, TestWorld.Add<UILabel>(TestWorld.Go(f.Name, lcd.transform)));
+        return lcd;
+    }
+
     [Fact]
     public void LcdScreensShowTheVehicle()
     {
         Truck();
-        var le = LcdTests.Screen<LCDEngine>();
+        var le = Screen<LCDEngine>();
         le.SetEngine(vp.GetEngine());
         Assert.Equal("427HP Tank 400L", le.Power.text + " " + le.TankSize.text);
-        var lv = LcdTests.Screen<LCDVehicle>();
+        le.SetEngine(null);
+        Assert.Equal("- -kw -Nm Shift time -s -L/100km Tank -L",
+            string.Join(" ", le.Name.text, le.Power.text, le.Torque.text, le.ShiftTime.text, le.FuelConsumption.text, le.TankSize.text));
+        var lv = Screen<LCDVehicle>();
         lv.SetVehicle(vp, dt);
         Assert.Equal("427HP 2000Nm 3 gears 1 job 12 km", string.Join(" ", lv.EnginePower.text, lv.Property1.text, lv.Property2.text, lv.Property3.text, lv.Mileage.text));
         lv.SetVehicle(null, dt);

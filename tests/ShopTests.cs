@@ -39,8 +39,10 @@ public class ShopTests
         Assert.Equal("bulletproof_1 bulletproof_2 bulletproof_3 glove_1 glove_2 glove_3 golden_clip golden_bullet",
             string.Join(" ", Cells<ShopCharacterCell>().Select(c => c.item.id)));
         Assert.True(s.firstPurchaseBonusObject.activeSelf);
-        var shown = Enumerable.Range(0, 90).Count(i => { EngineHost.Reset(); return Shop().firstPurchaseBonusObject.activeSelf; });
-        Assert.InRange(shown, 15, 45);
+        // Later visits: one in three, on a seeded draw.
+        Random.seed = 1;
+        var shown = Enumerable.Range(0, 9).Count(i => { EngineHost.Reset(); return Shop().firstPurchaseBonusObject.activeSelf; });
+        Assert.Equal(3, shown);
     }
 
     [Fact]

@@ -12,7 +12,6 @@ public class UIButton : MonoBehaviour
     // The color of the target widget while enabled, taken from the widget at first use.
     public Color defaultColor
     {
-        get { Init(); return mDefaultColor; }
         set { Init(); mDefaultColor = value; UpdateColor(true); }
     }
 

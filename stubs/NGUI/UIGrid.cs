@@ -1,11 +1,9 @@
-// Stands in for NGUI's UIGrid: lays its active children out in cells, top down, in child order.
+// Stands in for NGUI's UIGrid: lays its active children out in one column of cells, top down, in child order.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public int maxPerLine = 0;
     public bool repositionNow = false;
 
     void Update()
@@ -23,9 +21,7 @@ public class UIGrid : MonoBehaviour
         foreach (Transform t in transform)
         {
             if (!t.gameObject.activeSelf) continue;
-            int x = maxPerLine > 0 ? i % maxPerLine : 0;
-            int y = maxPerLine > 0 ? i / maxPerLine : i;
-            t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z);
+            t.localPosition = new Vector3(0f, -cellHeight * i, t.localPosition.z);
             i++;
         }
     }

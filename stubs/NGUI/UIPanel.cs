@@ -25,11 +25,10 @@ public class UIPanel : MonoBehaviour
         widgets.Remove(w);
     }
 
-    // Rebuilds at once: drops destroyed widgets and clears the changed marks.
+    // Rebuilds at once: drops destroyed widgets.
     public void Refresh()
     {
         widgets.RemoveAll(w => w == null);
-        foreach (UIWidget w in widgets) w.mChanged = false;
     }
 
     // This stand-in has no anchors; it brings the widgets up to date.

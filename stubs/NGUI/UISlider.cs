@@ -32,7 +32,6 @@ public class UISlider : MonoBehaviour
     // The older name of value.
     public float sliderValue
     {
-        get { return value; }
         set { this.value = value; }
     }
 

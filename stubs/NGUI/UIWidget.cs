@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public bool mChanged = true;
-
     [SerializeField] Color mColor = Color.white;
     UIPanel mPanel;
 
@@ -35,10 +33,9 @@ public class UIWidget : MonoBehaviour
         set { mPanel = value; }
     }
 
-    // Asks the panel to rebuild this widget.
+    // Asks the panel to rebuild this widget; this stand-in draws nothing, so there is nothing to rebuild.
     public void MarkAsChanged()
     {
-        mChanged = true;
     }
 
     protected void OnDisable()
