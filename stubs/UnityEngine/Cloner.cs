@@ -6,6 +6,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
+// Unity's copy follows the [Serializable] and [NonSerialized] marks, which .NET reads through obsolete members.
+#pragma warning disable SYSLIB0050
+
 namespace UnityEngine
 {
     static class Cloner
