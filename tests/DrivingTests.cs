@@ -20,7 +20,7 @@ public class DrivingTests
         return go;
     }
 
-    static Renderer Rend(GameObject go, int mats) { Renderer r = TestWorld.Add<MeshRenderer>(go); r.sharedMaterials = new Material[mats]; return r; }
+    static Renderer Rend(GameObject go, int mats) { Renderer r = TestWorld.Add<Renderer>(go); r.sharedMaterials = new Material[mats]; return r; }
 
     static Wheel Wheel(GameObject parent)
     {
@@ -112,7 +112,7 @@ public class DrivingTests
         }
         Assert.Equal(new[] { 0.1f, 30f, 2000f, 400f, 200f }, new[] { dt.shiftTime, dt.fuelConsumptionAtConstantSpeed, dt.maxTorque, tank.tankCapacity, tank.currentFuel });
         Assert.Same(vp.Paints[0].Mat, truck.ShadowCasters[0].sharedMaterials[0]);
-        Assert.Same(vp.Wheels[0].RearMesh, truck.allWheels[1].GetComponent<MeshFilter>().mesh);
+        Assert.Same(vp.Wheels[0].RearMesh, truck.allWheels[1].GetComponent<MeshFilter>().sharedMesh);
         Assert.Same(vp.Wheels[0].SecondMaterial, truck.allWheels[0].renderer.sharedMaterials[1]);
         Assert.True(truck.Accessories[0].gameObject.activeSelf && !truck.Accessories[1].gameObject.activeSelf);
         Assert.Same(truck.Accessories[0].GetComponentInChildren<ParticleSystem>(), Assert.Single(truck.Exhausts));

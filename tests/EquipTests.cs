@@ -65,7 +65,7 @@ public class EquipTests
 
     internal static Transform grid, cam;
     static EquipManagerLogic screen;
-    internal static T[] Cells<T>() where T : Component { return grid.GetComponentsInChildren<T>(true); }
+    internal static T[] Cells<T>() where T : Component { return grid.gameObject.GetComponentsInChildren<T>(true); }
     internal static T Dlg<T>() where T : Component { return cam.GetComponentInChildren<T>(); }
     internal static void Ok<T>() where T : Component { Click(Dlg<T>(), "OnOK"); }
 

@@ -118,8 +118,8 @@ public class JobTests
         take.SendMessage("OnClick");
         Assert.False(ui.gameObject.activeSelf);
         Assert.True(cam.enabled);
-        Assert.Equal("Nobody Ltd", PlayerPrefs.GetString("DestinationCompany"));
-        Assert.Equal("Empty", PlayerPrefs.GetString("DestinationCompanyIcon"));
+        Assert.Equal("Nobody Ltd", PlayerPrefs.GetString("DestinationCompany", ""));
+        Assert.Equal("Empty", PlayerPrefs.GetString("DestinationCompanyIcon", ""));
         Assert.Equal("127_105", j.Destination);
         Assert.Same(j, cargo.Job);
         Assert.Same(cargo, gm.VIM.Cargo);

@@ -91,7 +91,7 @@ public class MenuTests
         GameObject prefabs = TestWorld.Go("Prefabs");
         prefabs.SetActive(false);
         for (int i = 0; i < 8; i++)
-            (g.VehiclePrefabs[i] = TestWorld.Go("Truck" + i, prefabs.transform)).AddComponent<MeshRenderer>().sharedMaterial = new Material();
+            (g.VehiclePrefabs[i] = TestWorld.Go("Truck" + i, prefabs.transform)).AddComponent<Renderer>().sharedMaterial = new Material();
         root.SetActive(true);
         return m;
     }
@@ -263,7 +263,7 @@ public class MenuTests
         Assert.Equal(906, m.L.Funds); // 60 * 1.5 * 1.05 = 94.5
         Assert.Equal("100%", m.W.FuelLevel.text);
         Assert.True(Has(m, "Fuel added!"));
-        Assert.Contains("Funds=906", PlayerPrefs.GetString("Save"));
+        Assert.Contains("Funds=906", PlayerPrefs.GetString("Save", ""));
     }
 
     [Fact]
@@ -339,7 +339,7 @@ public class MenuTests
         Assert.False(van.Owned);
         Assert.Equal(0, l.VehicleID);
         Assert.Equal("$1000 needed", Reason(w));
-        Assert.Contains("V=1,False", PlayerPrefs.GetString("Save"));
+        Assert.Contains("V=1,False", PlayerPrefs.GetString("Save", ""));
     }
 
     [Fact]

@@ -50,7 +50,7 @@ public class ShopTests
     {
         Fresh().weaponConfiguration.payments[2].isAvailable = false;
         var s = Shop();
-        s.panel.clipRange = new Vector4(0, -300, 0, 0);
+        s.panel.clipRange = new Vector4 { x = 0, y = -300 };
         Click(s, "OnItems");
         Assert.Equal(7, Cells<ShopItemCell>().Length);
         Assert.Equal("character itemsForce", s.characterBtnSprite.spriteName + " " + s.itemsBtnSprite.spriteName);

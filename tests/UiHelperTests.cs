@@ -88,16 +88,16 @@ public class UiHelperTests
         lp.target = rec.gameObject;
         lp.functionName = "OnHold";
         RunFrames(1);
-        lp.SendMessage("OnPress", true);
+        lp.gameObject.SendMessage("OnPress", true);
         RunSeconds(1.9f);
-        lp.SendMessage("OnPress", false);
+        lp.gameObject.SendMessage("OnPress", false);
         RunSeconds(1f);
         lp.enabled = false;
-        lp.SendMessage("OnPress", true);
+        lp.gameObject.SendMessage("OnPress", true);
         lp.enabled = true;
         RunSeconds(3f);
         Assert.Equal("", rec.got);
-        lp.SendMessage("OnPress", true);
+        lp.gameObject.SendMessage("OnPress", true);
         RunSeconds(1.96f);
         Assert.Equal("", rec.got);
         RunSeconds(2f);
@@ -200,7 +200,7 @@ public class UiHelperTests
         GameObject g = Go(name, parent.transform);
         UIGrid grid = Add<UIGrid>(g);
         grid.cellHeight = 100;
-        Add<SlotGrid>(g).speedCurve = new AnimationCurve(new Keyframe(0, 20), new Keyframe(1, 0));
+        Add<SlotGrid>(g).speedCurve = new AnimationCurve { keys = new[] { new Keyframe { time = 0, value = 20 }, new Keyframe { time = 1, value = 0 } } };
         return grid;
     }
 
@@ -226,7 +226,7 @@ public class UiHelperTests
         Assert.NotEqual(y, left.position.y);
         RunSeconds(1.2f);
         y = left.position.y;
-        Assert.Equal(Mathf.Round(y / 100) * 100, y, 2);
+        Assert.Equal(Mathf.RoundToInt(y / 100) * 100, y, 2);
         Assert.InRange(y, 0f, 500f);
 
         left.position = new Vector3(0, 520, 0);

@@ -1,14 +1,12 @@
 // Stand-in for Unity's engine: the built-in components and assets the game uses. They hold their state only:
 // nothing is rendered, simulated or played aloud.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
-        public int cullingMask = -1;
+        public float fieldOfView = 60;
         public float[] layerCullDistances = new float[32];
         public static Camera main
         {
@@ -19,7 +17,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public void Render() { }
         public bool orthographic;
         public float orthographicSize = 5;
         float HalfHeight(float z) { return orthographic ? orthographicSize : (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * z; }
@@ -40,28 +37,21 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public float intensity = 1, range = 10;
-        public Color color = Color.white;
+        public float intensity = 1;
         public Flare flare;
     }
-
-    public class Shader : Object { }
-
-    public class Texture : Object { }
 
     public class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
-        public Shader shader;
         public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
+        public Material(Material source) { name = source.name; color = source.color; }
     }
 
     public class Renderer : Behaviour
     {
         Material[] mats = new Material[0];
-        public bool castShadows = true, receiveShadows = true, isVisible = true;
+        public bool castShadows = true, receiveShadows = true;
         public Material sharedMaterial
         {
             get { return mats.Length > 0 ? mats[0] : null; }
@@ -71,72 +61,51 @@ namespace UnityEngine
         public Material material
         {
             get { if (sharedMaterial != null && !sharedMaterial.name.EndsWith("(Instance)")) sharedMaterial = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" }; return sharedMaterial; }
-            set { sharedMaterial = value; }
         }
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
     }
-    public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
 
     public class Mesh : Object { }
 
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+        public Mesh mesh { set { sharedMesh = value; } }
     }
-
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public class Rigidbody : Component
     {
-        public float mass = 1, drag, angularDrag = 0.05f;
-        public Vector3 velocity, angularVelocity, centerOfMass;
-        public bool isKinematic, useGravity = true;
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            velocity += mode == ForceMode.VelocityChange ? force : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime
-                : mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
-        }
+        public float mass = 1;
+        public Vector3 velocity;
     }
 
-    public class Collider : Behaviour { public bool isTrigger; }
+    public class Collider : Behaviour { }
     public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
 
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1;
+        public bool loop;
         bool playing;
         public bool isPlaying { get { return playing && enabled && gameObject.activeInHierarchy; } }
         public void Play() { playing = clip != null; }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
         public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) Debug.Log("PlayOneShot " + c.name); }
     }
-    public class AudioListener : Behaviour { public static float volume = 1; }
 
     public class ParticleSystem : Component
     {
-        public float emissionRate = 10, startSpeed = 5, startSize = 1, startLifetime = 5;
+        public float emissionRate = 10, startSpeed = 5;
         public Color startColor = Color.white;
-        public bool enableEmission = true, loop = true;
-        bool playing = true;
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
     }
 
     [Serializable]
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
+        public float time, value;
     }
 
     // Evaluated piecewise linearly between its keys.
@@ -144,14 +113,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         public Keyframe[] keys;
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-        public int length { get { return keys.Length; } }
-        public void AddKey(float time, float value)
-        {
-            List<Keyframe> l = new List<Keyframe>(keys) { new Keyframe(time, value) };
-            l.Sort((a, b) => a.time.CompareTo(b.time));
-            keys = l.ToArray();
-        }
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0;
@@ -161,6 +122,5 @@ namespace UnityEngine
                     return Mathf.Lerp(keys[i - 1].value, keys[i].value, (t - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
             return keys[keys.Length - 1].value;
         }
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
     }
 }

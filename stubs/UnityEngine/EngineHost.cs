@@ -13,7 +13,6 @@ namespace UnityEngine
         static List<GameObject> world = new List<GameObject>();
         static List<Coroutine> coroutines = new List<Coroutine>();
         static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
-        static List<Invocation> invokes = new List<Invocation>();
         static Dictionary<string, Action> levels = new Dictionary<string, Action>();
         static List<string> levelOrder = new List<string>();
         internal static string pendingLevel;
@@ -22,12 +21,10 @@ namespace UnityEngine
 
         public static readonly List<string> Log = new List<string>();
 
-        class Invocation { public MonoBehaviour mb; public string method; public float due, repeat; }
-
         public static void Reset()
         {
             foreach (GameObject go in world.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
-            world.Clear(); coroutines.Clear(); doomed.Clear(); invokes.Clear(); levels.Clear(); levelOrder.Clear(); Log.Clear();
+            world.Clear(); coroutines.Clear(); doomed.Clear(); levels.Clear(); levelOrder.Clear(); Log.Clear();
             pendingLevel = null; pendingAsync = null; inFrame = false;
             Time.Reset(); PlayerPrefs.DeleteAll(); Input.Reset(); Screen.Reset();
             Application.loadedLevelName = ""; Application.loadedLevel = 0;
@@ -41,7 +38,6 @@ namespace UnityEngine
 
         public static void SetAxis(string axis, float value) { Input.axes[axis] = value; }
         public static void SetKey(KeyCode key, bool down) { Input.Set(key.ToString(), down); }
-        public static void SetButton(string button, bool down) { Input.Set(button, down); }
 
         public static void RunSeconds(float seconds)
         {
@@ -61,12 +57,6 @@ namespace UnityEngine
             Each(mb => { if (!mb.started) { mb.started = true; Messages.Call(mb, "Start", null); } }, true);
             Each(mb => Messages.Call(mb, "FixedUpdate", null));
             Each(mb => Messages.Call(mb, "Update", null));
-            foreach (Invocation inv in invokes.ToArray())
-            {
-                if (inv.due > Time.time || !invokes.Contains(inv)) continue;
-                if (inv.repeat < 0) invokes.Remove(inv); else inv.due += Math.Max(inv.repeat, 1e-4f);
-                if (inv.mb) Messages.Call(inv.mb, inv.method, null);
-            }
             Resume(false);
             Each(mb => Messages.Call(mb, "LateUpdate", null));
             Resume(true);
@@ -153,7 +143,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb, r => true);
-                invokes.RemoveAll(i => i.mb == mb);
                 if (mb.awoken) Messages.Call(mb, "OnDestroy", null);
             }
             c.destroyed = true;
@@ -197,13 +186,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in coroutines.ToArray()) if (co.owner == (object)mb && match(co)) Finish(co);
         }
-
-        internal static void AddInvoke(MonoBehaviour mb, string m, float t, float repeat)
-        {
-            invokes.Add(new Invocation { mb = mb, method = m, due = Time.time + t, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour mb, string m) { invokes.RemoveAll(i => i.mb == (object)mb && (m == null || i.method == m)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string m) { return invokes.Exists(i => i.mb == (object)mb && i.method == m); }
 
         // Levels: what DontDestroyOnLoad did not keep goes, the builder makes the new level, then OnLevelWasLoaded.
         internal static void RequestLevel(string name)

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value)); }
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
         public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
         public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
@@ -22,12 +21,9 @@ namespace UnityEngine
         byte[] body;
         string failure;
 
-        public WWW(string url) : this(url, (byte[])null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             HttpRequestMessage m = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
             if (postData != null)
             {
@@ -44,12 +40,10 @@ namespace UnityEngine
             request = client.SendAsync(m);
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return request.IsCompleted; } }
         public byte[] bytes { get { Finish(); return body ?? new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public string error { get { Finish(); return failure; } }
-        public void Dispose() { }
 
         // The host lets a request finish within the frame that waits for it, so simulated frames stay in step.
         internal bool Wait() { try { request.Wait(10000); } catch (System.Exception) { } return isDone; }
