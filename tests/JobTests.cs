@@ -215,7 +215,7 @@ public class JobTests
         Open(NewJob(3000, 1, 0));
         take.SendMessage("OnClick");
         Assert.Equal(1, PlayerPrefs.GetInt("_id_"));
-        Assert.Equal("Nobody Ltd", PlayerPrefs.GetString("DestinationCompany"));
+        Assert.Equal("Nobody Ltd", PlayerPrefs.GetString("DestinationCompany", ""));
     }
 
     [Fact]

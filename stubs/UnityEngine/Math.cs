@@ -157,5 +157,6 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+        public static int seed { set { rng = new System.Random(value); } }
     }
 }
