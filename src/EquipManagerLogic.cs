@@ -383,7 +383,7 @@ public class EquipManagerLogic : MonoBehaviour
                     if (index != 0 && GameSetting.GetInstance().playerConfiguration.itemSlots[index - 1].unlockState <= 0)
                     {
                         index--;
-                        for (; GameSetting.GetInstance().playerConfiguration.itemSlots[index].unlockState <= 0 && index >= 0; index--);
+                        for (; index >= 0 && GameSetting.GetInstance().playerConfiguration.itemSlots[index].unlockState <= 0; index--);
                         // The recursive call re-enters with a different slot name, so the
                         // lastForceSlotName check above does not stop it. The return skips the
                         // rest of this call.
@@ -899,12 +899,12 @@ public class EquipManagerLogic : MonoBehaviour
     }
 
     /// <summary>
-    /// A positive index focuses itemSlots[index] under the name "item(index+1)Slot"; for example, 2
+    /// An index of 0 or more focuses itemSlots[index] under the name "item(index+1)Slot"; for example, 2
     /// gives "item3Slot". Other values refresh and focus the secondary weapon slot.
     /// </summary>
     public void updateUnlockItemSlotForce(int index)
     {
-        if (index > 0)
+        if (index >= 0)
         {
             SetForceSlot(itemSlots[index], "item" + (index + 1) + "Slot");
         }

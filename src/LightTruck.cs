@@ -18,7 +18,7 @@ public class LightTruck : VehicleInputManager
 		LightCargo ls = _myCargo as LightCargo;
 		if (ls != null && ls.CargoRenderer != null) {
 			LightCargo lc = Cargo as LightCargo;
-			if (lc != null) {
+			if (lc != null && lc.CargoRenderer != null) {
 				Material[] mats = ls.CargoRenderer.sharedMaterials;
 				// Copies the slot material of the attached cargo onto this truck's own LightCargo
 				// slot.

@@ -236,10 +236,10 @@ public class TutorialsUIController : MonoBehaviour
 
     public void ShowMMAndWord(string word)
     {
-        // The word is ignored while mmModeObject is active.
-        if (mmModeObject.activeSelf)
+        // mmModeObject is shown if hidden, and the word is set either way.
+        if (!mmModeObject.activeSelf)
         {
-            return;
+            mmModeObject.SetActive(true);
         }
 
         notifyLabel.text = word;

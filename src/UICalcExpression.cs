@@ -62,14 +62,14 @@ public class UICalcExpression : MonoBehaviour
 
     public void CalcValues()
     {
-        if (positionXExpression != null)
+        if (positionExpressionStack != null)
         {
             float y = CalcExpression.Calc(positionExpressionStack, new Func<string, float>(GetValue));
 
             Vector3 t = new Vector3(0, 0, 0);
             t.x = y;
 
-            Vector3 v = new Vector3(0, 0, 0);
+            Vector3 v = t;
             v.y = transform.position.y;
             v.z = transform.position.z;
             transform.position = v;

@@ -891,8 +891,8 @@ public class VehicleInputManager : CarController
 		{
 			foreach(ParticleSystem es in Exhausts)
 			{
-				// _fuelTank is read without a null check here.
-				if(_fuelTank.currentFuel > 0f)
+				// A drivetrain without a tank never runs dry.
+				if(_fuelTank == null || _fuelTank.currentFuel > 0f)
 				{
 					// Exhaust at 1000 rpm emits 12 particles per second at speed 0.5; full
 					// throttle darkens the smoke to black.
@@ -906,7 +906,7 @@ public class VehicleInputManager : CarController
 				}
 			}
 		}
-		if(_fuelTank != null)
+		if(_fuelTank != null && _fuelui != null)
 		{
 			_fuelui.value = _fuelTank.currentFuel / _fuelTank.tankCapacity;
 		}

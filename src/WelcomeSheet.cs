@@ -796,7 +796,6 @@ public class WelcomeSheet : CTSMenuSheet
 				else
 				{
 					(wh.Widgets[0] as UILabel).text = string.Empty;
-					_local.Funds = _local.Funds - vp.Price;
 				}
 				
 
@@ -839,6 +838,7 @@ public class WelcomeSheet : CTSMenuSheet
 			VehicleProperties vp= _data.GetVehicle(id);
 			
 			vp.Owned= true;
+			_local.Funds = _local.Funds - vp.Price;
 			// A newly bought vehicle starts with a full tank of engine 0.
 			vp.Fuel= vp.GetEngine(0).Tank;
 			

@@ -31,7 +31,7 @@ public class DrivingTests
     }
 
     // The scene and the truck as its prefab holds it, then Initialize.
-    static void Truck(int gearbox = 2)
+    static void Truck(int gearbox = 2, bool tanked = true, bool gauge = true)
     {
         EngineHost.Reset();
         heard = "";
@@ -43,7 +43,7 @@ public class DrivingTests
         TestWorld.Add<CTSGameManager>(g).MainCamera = cam;
         TestWorld.Add<Sheet_913_manager>(g);
         TestWorld.Add<IWManager>(g);
-        TestWorld.Add<GameMenuHelper>(g).Fuel = TestWorld.Add<UISlider>(Child("Fuel", g));
+        if (gauge) TestWorld.Add<GameMenuHelper>(g).Fuel = TestWorld.Add<UISlider>(Child("Fuel", g));
         input = TestWorld.Add<PlayerInput>(g);
 
         GameObject t = TestWorld.Go("Truck");
@@ -51,7 +51,7 @@ public class DrivingTests
         TestWorld.Add<Rigidbody>(t).mass = 5000f;
         dt = TestWorld.Add<Drivetrain>(t);
         tank = TestWorld.Add<FuelTank>(t);
-        dt.fuelTanks = new[] { tank };
+        if (tanked) dt.fuelTanks = new[] { tank };
         var ax = TestWorld.Add<Axles>(t);
         ax.frontAxle.wheels = new[] { Wheel(t) };
         ax.rearAxle.wheels = new[] { Wheel(t) };
@@ -136,6 +136,11 @@ public class DrivingTests
         tank.currentFuel = 0f;
         EngineHost.RunFrames(1);
         Assert.Equal(0f, ex.emissionRate);
+        Truck(2, false, false);
+        Run(1f, 0.5f);
+        Assert.True(truck.Exhausts[0].emissionRate > 0f);
+        Truck(2, true, false);
+        Run(1f, 0.5f);
     }
 
     [Fact]

@@ -220,7 +220,12 @@ public class EquipTests
     public void LockedSlotsUnlockInOrder()
     {
         var pc = Fresh().playerConfiguration;
+        pc.itemSlots[0].unlockState = 0;
+        pc.cash = 15;
         var e = Equip();
+        Click(e, "item4Slot");
+        Ok<UnlockItemConfirm>();
+        Assert.Equal("item1Slot", e.lastForceSlotName);
         Click(e, "item4Slot");
         Assert.Equal(1, Dlg<UnlockItemConfirm>().index);
         Ok<UnlockItemConfirm>();

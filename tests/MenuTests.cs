@@ -325,8 +325,8 @@ public class MenuTests
         LocalPlayer l = m.L;
         l.Funds = 9000;
         l.Jobs = 6;
-        w.BtRight(); // as written, showing the Van as buyable takes its price
-        Assert.Equal(4000, l.Funds);
+        w.BtRight();
+        Assert.Equal(9000, l.Funds);
         w.OnBuySellButton();
         VehicleProperties van = GameData.Instance().GetVehicle(1);
         Assert.True(van.Owned);

@@ -102,9 +102,9 @@ public class TutorialsTests
         Assert.True(hint.activeSelf);
 
         c.ShowMMAndWord("hi");
-        c.mmModeObject.SetActive(true);
-        c.ShowMMAndWord("no");
-        Assert.Equal("hi", c.notifyLabel.text);
+        c.ShowMMAndWord("mm");
+        Assert.True(c.mmModeObject.activeSelf);
+        Assert.Equal("mm", c.notifyLabel.text);
 
         c.ShowMaskDisappear();
         RunSeconds(0.4f);

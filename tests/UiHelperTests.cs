@@ -145,12 +145,14 @@ public class UiHelperTests
         UICalcExpression e = Add<UICalcExpression>(g);
         e.widthExpression = "100*2+(10-4)/3";
         e.heightExpression = "";
+        e.positionXExpression = "3*2";
         BoxCollider box = Add<BoxCollider>(g);
         UICalcColliderExpression ce = Add<UICalcColliderExpression>(g);
         ce.colliderXExpression = "-5+1";
         ce.colliderWidthExpression = "(1+2)*3";
         RunFrames(1);
         Assert.Equal(new Vector3(202, 7, 1), g.transform.localScale);
+        Assert.Equal(6, g.transform.position.x);
         Assert.Equal(new Vector3(-4, 0, 0), box.center);
         Assert.Equal(new Vector3(9, 1, 1), box.size);
         string[] exprs = { "2+3*4", "(2+3)*4", "10-4-3", "8/4/2", "2*(3+(4-1))/4", "-2*3+10", "1+width" };
@@ -162,6 +164,10 @@ public class UiHelperTests
             RunFrames(1);
             Assert.Equal(values[i], g.transform.localScale.x);
         }
+        e.positionXExpression = "";
+        e.generateStack = true;
+        RunFrames(1);
+        Assert.Equal(6, g.transform.position.x);
     }
 
     [Fact]
