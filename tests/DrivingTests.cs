@@ -136,10 +136,10 @@ public class DrivingTests
         tank.currentFuel = 0f;
         EngineHost.RunFrames(1);
         Assert.Equal(0f, ex.emissionRate);
-        Truck(2, false, false);
+        Truck(tanked: false, gauge: false);
         Run(1f, 0.5f);
         Assert.True(truck.Exhausts[0].emissionRate > 0f);
-        Truck(2, true, false);
+        Truck(gauge: false); // throws if the gauge is read without a menu helper
         Run(1f, 0.5f);
     }
 
