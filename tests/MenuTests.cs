@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: the main menu's jobs through WelcomeSheet, against the game server stand-in.
+// The main menu through WelcomeSheet, against the game server stand-in.
 public class MenuTests
 {
     private class Menu
@@ -141,7 +141,7 @@ public class MenuTests
     private static string Reason(WelcomeSheet w) { return ((UILabel)w.Locked.GetComponent<WidgetHelper>().Widgets[0]).text; }
 
     [Fact]
-    public void Job1_EnterShowsFundsFuelBuyInfo()
+    public void EnterShowsFundsFuelBuyInfo()
     {
         Fresh(null);
         LocalPlayer.Instance().Funds = 1234;
@@ -163,7 +163,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job2_FadeInConnectsFirstThenOffline()
+    public void FadeInConnectsFirstThenOffline()
     {
         Fresh(null);
         Menu m = Connect();
@@ -249,7 +249,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job3_BuyFuelFillsTheTank()
+    public void BuyFuelFillsTheTank()
     {
         Fresh("Ann");
         GameData.Instance().GetVehicle(0).Fuel = 20;
@@ -285,7 +285,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job4_BrowseWithLockReasons()
+    public void BrowseWithLockReasons()
     {
         Menu m = Enter();
         WelcomeSheet w = m.W;
@@ -318,7 +318,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job5_BuyAndSell()
+    public void BuyAndSell()
     {
         Menu m = Enter();
         WelcomeSheet w = m.W;
@@ -343,7 +343,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job6_StartControlsOrWorld()
+    public void StartControlsOrWorld()
     {
         Menu m = Enter();
         EngineHost.RegisterLevel("Levelloader", () =>
@@ -377,7 +377,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job7_ButtonsOpenSheets()
+    public void ButtonsOpenSheets()
     {
         Menu m = Enter();
         WelcomeSheet w = m.W;
