@@ -40,8 +40,8 @@ public class EquipManagerLogic : MonoBehaviour
     public GameObject compareGameObject;
     public GameObject luckOfMoneyGameObject;
 
-    public EuiqpItemNumController greneradeNumController;
-    public EuiqpItemNumController[] itemsNumController;
+    public EquipItemNumController greneradeNumController;
+    public EquipItemNumController[] itemsNumController;
 
     private WeaponConfiguration.ShopItem[] bulletProofList;
     private WeaponConfiguration.ShopItem[] grenadeList;

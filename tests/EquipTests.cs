@@ -100,8 +100,8 @@ public class EquipTests
             f.SetValue(e, Slot(e, f.Name.Replace("Sprite", "Slot")));
         e.items = Enumerable.Range(1, 4).Select(i => Slot(e, "item" + i + "Slot")).ToArray();
         e.itemSlots = e.items.Select(s => s.transform.parent.gameObject).ToArray();
-        e.itemsNumController = e.items.Select(s => { s.gameObject.AddComponent<ScaleToFitBound>(); return Prefab<EuiqpItemNumController>(); }).ToArray();
-        e.greneradeNumController = Prefab<EuiqpItemNumController>();
+        e.itemsNumController = e.items.Select(s => { s.gameObject.AddComponent<ScaleToFitBound>(); return Prefab<EquipItemNumController>(); }).ToArray();
+        e.greneradeNumController = Prefab<EquipItemNumController>();
         e.secondWeaponSlot = e.secondWeaponSprite.transform.parent.gameObject;
         e.defaultForceGameObject = e.mainWeaponSprite.transform.parent.gameObject;
         Btn(go, "OnShowDetialWeapon");

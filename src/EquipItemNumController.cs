@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // The count beside an equipped item or grenade; hidden for -1.
-public class EuiqpItemNumController : MonoBehaviour
+public class EquipItemNumController : MonoBehaviour
 {
     public UILabel label;
 
