@@ -16,7 +16,7 @@ public class EquipCharacterCell : MonoBehaviour
     public void updateData()
     {
         var owned = GameSetting.GetInstance().getPackItemNum(characterItem.id) > 0;
-        icon.spriteName = characterItem.altasName;
+        icon.spriteName = characterItem.atlasName;
         nameLabel.text = characterItem.name;
         priceLabel.text = characterItem.price.ToString();
         buyButton.SetActive(!owned);

@@ -728,7 +728,7 @@ public class EquipManagerLogic : MonoBehaviour
         if (bulletProof != null)
         {
             bulletProofSprite.gameObject.SetActive(true);
-            bulletProofSprite.spriteName = bulletProof.altasName;
+            bulletProofSprite.spriteName = bulletProof.atlasName;
         }
         else
         {
@@ -740,7 +740,7 @@ public class EquipManagerLogic : MonoBehaviour
         if (glove != null)
         {
             gloveSprite.gameObject.SetActive(true);
-            gloveSprite.spriteName = glove.altasName;
+            gloveSprite.spriteName = glove.atlasName;
         }
         else
         {
@@ -751,7 +751,7 @@ public class EquipManagerLogic : MonoBehaviour
         if (GameSetting.GetInstance().playerConfiguration.goldenClip.itemId.Length > 0)
         {
             goldenClipSprite.gameObject.SetActive(true);
-            goldenClipSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.goldenClip.altasName;
+            goldenClipSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.goldenClip.atlasName;
         }
         else
         {
@@ -762,7 +762,7 @@ public class EquipManagerLogic : MonoBehaviour
         if (GameSetting.GetInstance().playerConfiguration.goldenBullet.itemId.Length > 0)
         {
             goldenBulletSprite.gameObject.SetActive(true);
-            goldenBulletSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.goldenBullet.altasName;
+            goldenBulletSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.goldenBullet.atlasName;
         }
         else
         {
@@ -800,19 +800,19 @@ public class EquipManagerLogic : MonoBehaviour
         {
             greneradeNumController.setNum(GameSetting.GetInstance().getPackItemNum(equipSlot.itemId));
             grenadeSprite.gameObject.SetActive(true);
-            grenadeSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.normalGrenade.altasName;
+            grenadeSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.normalGrenade.atlasName;
         }
         else if (equipSlot.itemId == GameSetting.GetInstance().weaponConfiguration.highGrenade.id)
         {
             greneradeNumController.setNum(GameSetting.GetInstance().getPackItemNum(equipSlot.itemId));
             grenadeSprite.gameObject.SetActive(true);
-            grenadeSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.highGrenade.altasName;
+            grenadeSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.highGrenade.atlasName;
         }
         else if (equipSlot.itemId == GameSetting.GetInstance().weaponConfiguration.burnGrenade.id)
         {
             greneradeNumController.setNum(GameSetting.GetInstance().getPackItemNum(equipSlot.itemId));
             grenadeSprite.gameObject.SetActive(true);
-            grenadeSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.burnGrenade.altasName;
+            grenadeSprite.spriteName = GameSetting.GetInstance().weaponConfiguration.burnGrenade.atlasName;
         }
         else
         {
@@ -861,9 +861,9 @@ public class EquipManagerLogic : MonoBehaviour
             if (item != null)
             {
                 items[i].gameObject.SetActive(true);
-                if (items[i].spriteName != item.altasName)
+                if (items[i].spriteName != item.atlasName)
                 {
-                    items[i].spriteName = item.altasName;
+                    items[i].spriteName = item.atlasName;
                 }
             }
 

@@ -17,7 +17,7 @@ public class EquipTableItemCell : MonoBehaviour
     public void updateData()
     {
         var num = GameSetting.GetInstance().getPackItemNum(item.id);
-        icon.spriteName = item.altasName;
+        icon.spriteName = item.atlasName;
         nameLabel.text = item.name;
         priceLabel.text = item.price.ToString();
         numLabel.text = num.ToString();

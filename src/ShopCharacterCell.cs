@@ -14,7 +14,7 @@ public class ShopCharacterCell : MonoBehaviour
 	public void updateData()
 	{
 		bool owned = GameSetting.GetInstance().getPackItemNum(item.id) > 0;
-		icon.spriteName = item.altasName;
+		icon.spriteName = item.atlasName;
 		nameLabel.text = item.name;
 		priceLabel.text = item.price.ToString();
 		buyButton.SetActive(!owned);

@@ -11,7 +11,7 @@ public class ShopItemBuyConfirm : MonoBehaviour
 
     public void updateData()
     {
-        icon.spriteName = item.altasName;
+        icon.spriteName = item.atlasName;
         nameLabel.text = item.name;
         priceLabel.text = item.price.ToString();
     }

@@ -12,7 +12,7 @@ public class ShopItemCell : MonoBehaviour
 
 	public void updateData()
 	{
-		icon.spriteName = item.altasName;
+		icon.spriteName = item.atlasName;
 		nameLabel.text = item.name;
 		priceLabel.text = item.price.ToString();
 		numLabel.text = GameSetting.GetInstance().getPackItemNum(item.id).ToString();

@@ -6,7 +6,7 @@ public class WeaponConfiguration
     public class ShopItem
     {
         public string id;
-        public string altasName;
+        public string atlasName;
         public string name;
         public int price;
         public bool isCash;
@@ -24,27 +24,27 @@ public class WeaponConfiguration
 
     public List<ShopItem> bulletProofs = new List<ShopItem>
     {
-        new ShopItem { id = "bulletproof_1", altasName = "bulletproof_1", name = "Light Vest", price = 1500 },
-        new ShopItem { id = "bulletproof_2", altasName = "bulletproof_2", name = "Combat Vest", price = 4000 },
-        new ShopItem { id = "bulletproof_3", altasName = "bulletproof_3", name = "Heavy Armour", price = 30, isCash = true }
+        new ShopItem { id = "bulletproof_1", atlasName = "bulletproof_1", name = "Light Vest", price = 1500 },
+        new ShopItem { id = "bulletproof_2", atlasName = "bulletproof_2", name = "Combat Vest", price = 4000 },
+        new ShopItem { id = "bulletproof_3", atlasName = "bulletproof_3", name = "Heavy Armour", price = 30, isCash = true }
     };
 
     public List<ShopItem> gloves = new List<ShopItem>
     {
-        new ShopItem { id = "glove_1", altasName = "glove_1", name = "Leather Gloves", price = 1000 },
-        new ShopItem { id = "glove_2", altasName = "glove_2", name = "Tactical Gloves", price = 3000 },
-        new ShopItem { id = "glove_3", altasName = "glove_3", name = "Power Gloves", price = 25, isCash = true }
+        new ShopItem { id = "glove_1", atlasName = "glove_1", name = "Leather Gloves", price = 1000 },
+        new ShopItem { id = "glove_2", atlasName = "glove_2", name = "Tactical Gloves", price = 3000 },
+        new ShopItem { id = "glove_3", atlasName = "glove_3", name = "Power Gloves", price = 25, isCash = true }
     };
 
-    public ShopItem normalGrenade = new ShopItem { id = "grenade_normal", altasName = "grenade_normal", name = "Grenade", price = 200 };
-    public ShopItem highGrenade = new ShopItem { id = "grenade_high", altasName = "grenade_high", name = "High Grenade", price = 500 };
-    public ShopItem burnGrenade = new ShopItem { id = "grenade_burn", altasName = "grenade_burn", name = "Fire Grenade", price = 3, isCash = true };
-    public ShopItem healthRecover = new ShopItem { id = "health_recover", altasName = "health_recover", name = "Medkit", price = 300 };
-    public ShopItem timeFreeze = new ShopItem { id = "time_freeze", altasName = "time_freeze", name = "Time Freeze", price = 5, isCash = true };
-    public ShopItem headLargen = new ShopItem { id = "head_largen", altasName = "head_largen", name = "Big Head", price = 400 };
-    public ShopItem zombieAttractTarget = new ShopItem { id = "zombie_attract", altasName = "zombie_attract", name = "Zombie Bait", price = 600 };
-    public ShopItem goldenClip = new ShopItem { id = "golden_clip", altasName = "golden_clip", name = "Golden Clip", price = 50, isCash = true };
-    public ShopItem goldenBullet = new ShopItem { id = "golden_bullet", altasName = "golden_bullet", name = "Golden Bullet", price = 80, isCash = true };
+    public ShopItem normalGrenade = new ShopItem { id = "grenade_normal", atlasName = "grenade_normal", name = "Grenade", price = 200 };
+    public ShopItem highGrenade = new ShopItem { id = "grenade_high", atlasName = "grenade_high", name = "High Grenade", price = 500 };
+    public ShopItem burnGrenade = new ShopItem { id = "grenade_burn", atlasName = "grenade_burn", name = "Fire Grenade", price = 3, isCash = true };
+    public ShopItem healthRecover = new ShopItem { id = "health_recover", atlasName = "health_recover", name = "Medkit", price = 300 };
+    public ShopItem timeFreeze = new ShopItem { id = "time_freeze", atlasName = "time_freeze", name = "Time Freeze", price = 5, isCash = true };
+    public ShopItem headLargen = new ShopItem { id = "head_largen", atlasName = "head_largen", name = "Big Head", price = 400 };
+    public ShopItem zombieAttractTarget = new ShopItem { id = "zombie_attract", atlasName = "zombie_attract", name = "Zombie Bait", price = 600 };
+    public ShopItem goldenClip = new ShopItem { id = "golden_clip", atlasName = "golden_clip", name = "Golden Clip", price = 50, isCash = true };
+    public ShopItem goldenBullet = new ShopItem { id = "golden_bullet", atlasName = "golden_bullet", name = "Golden Bullet", price = 80, isCash = true };
 
     // Money packs first, then the cash packs five rows down.
     public Payment[] payments =
