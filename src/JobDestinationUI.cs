@@ -278,11 +278,11 @@ public class JobDestinationUI : MonoBehaviour {
 
         _cgm.OnTakeJobDestination(_job, _jd, _cc, _cb);
 
-        List<int> usedjob = LocalPlayer.Instance().Used_destion_i;
+        List<int> usedjob = LocalPlayer.Instance().UsedDestinations;
         // The Idx of the chosen destination is added to the player's used list. The same Idx can
         // be added more than once.
         usedjob.Add(JobDestination.Idx);
-        LocalPlayer.Instance().Used_destion_i = usedjob;
+        LocalPlayer.Instance().UsedDestinations = usedjob;
 
         Debug.Log(_jd.Idx + " " + _job.Destination + " " + _jd + " " + _cc + " " + _cb);
 
@@ -291,7 +291,7 @@ public class JobDestinationUI : MonoBehaviour {
 		if (vim != null) vim.CameraScript.enabled = true;
     }
 
-    public void UodateTakeJobUI()
+    public void UpdateTakeJobUI()
     {
         // Store 
         _jd = _job.GetDestinationID(PlayerPrefs.GetInt("_id_"));

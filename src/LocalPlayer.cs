@@ -18,7 +18,7 @@ public class LocalPlayer : MonoBehaviour
 	public bool Online;
 	public CTSQuality GameQuality;
 	public bool LoadAdOnLevelLoad;
-	public List<int> Used_destion_i= new List<int>();
+	public List<int> UsedDestinations= new List<int>();
 	public List<int> Items= new List<int>();
 	public List<string> Iap= new List<string>();
 
@@ -83,7 +83,7 @@ public class LocalPlayer : MonoBehaviour
 			+ "\nFuelPrice=" + FuelPrice.ToString(c) + "\nAdValue=" + AdValue + "\nToken=" + Token
 			+ "\nRated=" + Rated + "\nGameQuality=" + (int)GameQuality
 			+ "\nItems=" + string.Join(",", Items) + "\nIap=" + string.Join(",", Iap)
-			+ "\nUsed=" + string.Join(",", Used_destion_i);
+			+ "\nUsed=" + string.Join(",", UsedDestinations);
 		foreach (VehicleProperties vp in data.Vehicles)
 		{
 			s+= "\nV=" + vp.ID + "," + vp.Owned + "," + vp.Fuel.ToString(c) + "," + vp.Jobs + "," + vp.Mileage;
@@ -122,7 +122,7 @@ public class LocalPlayer : MonoBehaviour
 				case "GameQuality": GameQuality= (CTSQuality)int.Parse(v); break;
 				case "Items": Items= Ints(v); break;
 				case "Iap": Iap= new List<string>(v.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries)); break;
-				case "Used": Used_destion_i= Ints(v); break;
+				case "Used": UsedDestinations= Ints(v); break;
 				case "V":
 					if (data == null) break;
 					string[] f= v.Split(',');

@@ -848,9 +848,9 @@ public class WelcomeSheet : CTSMenuSheet
 			{
 				_local.VehicleID= _current.ID;
 				
-				List<int> tempList=LocalPlayer.Instance().Used_destion_i;
+				List<int> tempList=LocalPlayer.Instance().UsedDestinations;
 				tempList.Remove(tempList.Count-1);
-				LocalPlayer.Instance().Used_destion_i = tempList;
+				LocalPlayer.Instance().UsedDestinations = tempList;
 				PlayerPrefs.SetInt("Count",0);
 				_local.Save(_data);
 				

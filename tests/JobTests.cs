@@ -124,10 +124,10 @@ public class JobTests
         Assert.Same(j, cargo.Job);
         Assert.Same(cargo, gm.VIM.Cargo);
         Assert.True(IWManager.Instance.IsTarget(dest));
-        Assert.Contains(1, LocalPlayer.Instance().Used_destion_i);
+        Assert.Contains(1, LocalPlayer.Instance().UsedDestinations);
 
         ui.Initialize(j = NewJob(3000, 0, 1, 2), null, cargo);
-        ui.UodateTakeJobUI();
+        ui.UpdateTakeJobUI();
         Assert.Equal("Nobody Ltd", j.DestinationCompany);
         ui.OnCancelJob();
         Assert.False(ui.gameObject.activeSelf);
