@@ -20,7 +20,7 @@ public class SlotController : MonoBehaviour
 	private Vector3 spinItemDefaultPosition = new Vector3(0, -0.1224549f, -0.9999964237213135f);
 	private Vector3 spinItemDefaultScale = new Vector3(0.9124998450279236f, 0.4624999761581421f, 1f);
 	
-	private void initSpinItems(UIGrid grid, string[] sprints)
+	private void initSpinItems(UIGrid grid, string[] sprites)
 	{
 		foreach(Transform o in grid.transform)
 		{
@@ -30,15 +30,15 @@ public class SlotController : MonoBehaviour
 		// Builds Length+3 cells, repeating the first three at the end. Five symbols give eight
 		// cells ending 20, 21, 22. SlotGrid wraps by childCount-3 cells, so the jump back shows
 		// the same symbols.
-		for(int i=0;i<sprints.Length+3;i++)
+		for(int i=0;i<sprites.Length+3;i++)
 		{
-			int spriteNum = i % sprints.Length;
+			int spriteNum = i % sprites.Length;
 			GameObject o = Instantiate(spinItem) as GameObject;
 			o.transform.parent = grid.transform;
 			// Setting parent keeps world scale, so the prefab's local scale is restored
 			// explicitly.
 			o.transform.localScale = spinItem.transform.localScale;
-			o.GetComponent<UISprite>().spriteName = sprints[spriteNum];
+			o.GetComponent<UISprite>().spriteName = sprites[spriteNum];
 		}
 		
 		grid.Reposition();
