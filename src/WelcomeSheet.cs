@@ -353,31 +353,31 @@ public class WelcomeSheet : CTSMenuSheet
 		BuyFuel.Show(ep.Tank, vp.Fuel, _local.FuelPrice, _local.AdValue, true);
 	}
 	
-	public void OnBuyFuelCallback(float engine_Tank, float ehicle_Fuel,float FuelPrice)
+	public void OnBuyFuelCallback(float engine_Tank, float vehicle_Fuel,float FuelPrice)
 	{
-		print ("engine_Tank= ="+engine_Tank +"  :  ehicle_Fuel"+ehicle_Fuel);
+		print ("engine_Tank= ="+engine_Tank +"  :  vehicle_Fuel"+vehicle_Fuel);
 		// The purchase always fills a full tank, not only the missing amount; the price adds 5%.
 		// Example: tank 60, price 2.0 gives 60 * 2.0 * 1.05 = 126.
-		ehicle_Fuel = (int)engine_Tank;
-		FuelPrice = (int)ehicle_Fuel*FuelPrice*1.05f;
+		vehicle_Fuel = (int)engine_Tank;
+		FuelPrice = (int)vehicle_Fuel*FuelPrice*1.05f;
 		// Below the computed price the purchase is silently skipped.
 		if (LocalPlayer.Instance ().Funds >= FuelPrice) {
-			DoBuyFuel (true, (int)ehicle_Fuel, (int)FuelPrice);
+			DoBuyFuel (true, (int)vehicle_Fuel, (int)FuelPrice);
 		}
 	}
 	
-	private void OnBuyFuelComplete(int dictInt, int Funds)
+	private void OnBuyFuelComplete(int amount, int price)
 	{
 		// If the cost exceeds the funds, funds are clamped to zero instead of going negative.
-		if (_local.Funds - Funds < 0) 		// Funds will not go into negative numbers
+		if (_local.Funds - price < 0) 		// Funds will not go into negative numbers
 		{
 			_local.Funds =0;
 		}
-		else _local.Funds -= Funds;	// Subtract player cash
+		else _local.Funds -= price;	// Subtract player cash
 		
 		VehicleProperties vp= _data.GetVehicle(_local.VehicleID);
 		
-		vp.Fuel+= dictInt;
+		vp.Fuel+= amount;
 		
 		if (vp.Fuel > vp.GetEngine(vp.ActiveEngine).Tank)
 		{
@@ -831,10 +831,8 @@ public class WelcomeSheet : CTSMenuSheet
 		}
 	}
 
-	private void BuyVehicleCallback(int dictInt)
+	private void BuyVehicleCallback(int id)
 	{
-			int id= dictInt;
-			
 			VehicleProperties vp= _data.GetVehicle(id);
 			
 			vp.Owned= true;
@@ -863,10 +861,8 @@ public class WelcomeSheet : CTSMenuSheet
 		
 	}
 
-	private void SellVehicleCallback(int dictInt)
+	private void SellVehicleCallback(int id)
 	{
-		int id= dictInt;
-		
 		VehicleProperties vp= _data.GetVehicle(id);
 		
 		vp.Owned= false;
