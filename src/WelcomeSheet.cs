@@ -81,13 +81,7 @@ public class WelcomeSheet : CTSMenuSheet
 	}
 	private void DoBuyFuel(bool funds, int amount, int fuelprice)
 	{
-		Dictionary<string, object> inargs= new Dictionary<string, object>();
-		inargs.Add("id", _local.ActiveProfile.ID);
-		inargs.Add("vehicleid", _local.VehicleID);
-		inargs.Add("funds", funds);
-		inargs.Add("amount", amount);
-		
-		OnBuyFuelComplete((int)amount, (int)fuelprice);
+		OnBuyFuelComplete(amount, fuelprice);
 	}
 	
 	private void GetSaveCallback(APIResponse r)
@@ -813,20 +807,12 @@ public class WelcomeSheet : CTSMenuSheet
 	{
 		if (_current.Owned)
 		{
-			Dictionary<string, object> inargs = new Dictionary<string, object>();
-			
-			inargs.Add("itemid", _current.ID);
-			inargs.Add("id", _local.ActiveProfile.ID);
 			SellVehicleCallback(_current.ID);
 		}
 		else
 		{
 			// Disabled at once so repeated taps cannot start a second purchase.
 			BuySellBtn.isEnabled= false;
-			Dictionary<string, object> inargs = new Dictionary<string, object>();
-			
-			inargs.Add("itemid", _current.ID);
-			inargs.Add("id", _local.ActiveProfile.ID);
 			BuyVehicleCallback(_current.ID);
 		}
 	}
