@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -53,7 +52,7 @@ public class UICalcColliderExpression : MonoBehaviour
         if (colliderXExpressionStack != null)
         {
             // Names used in the expression are resolved through GetValue.
-            float x = CalcExpression.Calc(colliderXExpressionStack, new Func<string, float>(GetValue));
+            float x = CalcExpression.Calc(colliderXExpressionStack, GetValue);
 
             BoxCollider bc = GetComponent<BoxCollider>();
             // center is a struct property, so it is copied, changed and assigned back. Assigning
@@ -65,7 +64,7 @@ public class UICalcColliderExpression : MonoBehaviour
 
         if (colliderYExpressionStack != null)
         {
-            float y = CalcExpression.Calc(colliderYExpressionStack, new Func<string, float>(GetValue));
+            float y = CalcExpression.Calc(colliderYExpressionStack, GetValue);
 
             BoxCollider bc = GetComponent<BoxCollider>();
             Vector3 c = bc.center;
@@ -75,7 +74,7 @@ public class UICalcColliderExpression : MonoBehaviour
 
         if (colliderWidthExpressionStack != null)
         {
-            float width = CalcExpression.Calc(colliderWidthExpressionStack, new Func<string, float>(GetValue));
+            float width = CalcExpression.Calc(colliderWidthExpressionStack, GetValue);
 
             BoxCollider bc = GetComponent<BoxCollider>();
             Vector3 s = bc.size;
@@ -85,7 +84,7 @@ public class UICalcColliderExpression : MonoBehaviour
 
         if (colliderHeightExpressionStack != null)
         {
-            float height = CalcExpression.Calc(colliderHeightExpressionStack, new Func<string, float>(GetValue));
+            float height = CalcExpression.Calc(colliderHeightExpressionStack, GetValue);
 
             BoxCollider bc = GetComponent<BoxCollider>();
             Vector3 s = bc.size;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -64,12 +63,10 @@ public class UICalcExpression : MonoBehaviour
     {
         if (positionExpressionStack != null)
         {
-            float y = CalcExpression.Calc(positionExpressionStack, new Func<string, float>(GetValue));
+            float x = CalcExpression.Calc(positionExpressionStack, GetValue);
 
-            Vector3 t = new Vector3(0, 0, 0);
-            t.x = y;
-
-            Vector3 v = t;
+            Vector3 v = new Vector3(0, 0, 0);
+            v.x = x;
             v.y = transform.position.y;
             v.z = transform.position.z;
             transform.position = v;
@@ -77,20 +74,20 @@ public class UICalcExpression : MonoBehaviour
 
         if (widthExpressionStack != null)
         {
-            float x = CalcExpression.Calc(widthExpressionStack, new Func<string, float>(GetValue));
+            float width = CalcExpression.Calc(widthExpressionStack, GetValue);
 
             // localScale is a struct, so it is copied, changed and assigned back.
             Vector3 s = transform.localScale;
-            s.x = x;
+            s.x = width;
             transform.localScale = s;
         }
 
         if (heightExpressionStack != null)
         {
-            float x = CalcExpression.Calc(heightExpressionStack, new Func<string, float>(GetValue));
+            float height = CalcExpression.Calc(heightExpressionStack, GetValue);
 
             Vector3 s = transform.localScale;
-            s.y = x;
+            s.y = height;
             transform.localScale = s;
         }
     }
