@@ -28,7 +28,7 @@ public class LCDEngine : MonoBehaviour
 
         // Converts kW to HP: 314kW times 1.359 gives 427HP. The kW value was already rounded per
         // curve point, before this conversion.
-        return Mathf.RoundToInt((float)ret * 1.359f);
+        return Mathf.RoundToInt(ret * 1.359f);
     }
 
     /// <summary>

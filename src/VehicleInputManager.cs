@@ -201,9 +201,8 @@ public class VehicleInputManager : CarController
 		
 		// Listen for reached route targets and start moving
 		_iw = IWManager.Instance;
-		// Combine adds this handler alongside existing listeners instead of replacing them.
-		_iw.OnTargetReached = (CallbackArg)System.Delegate.Combine(_iw.OnTargetReached, 	
-		                                                         new CallbackArg(OnIWTargetReached));
+		// += adds this handler alongside existing listeners instead of replacing them.
+		_iw.OnTargetReached += OnIWTargetReached;
 		// A small forward push of 1 m/s starts the vehicle moving.
 		rigidbody.velocity = _transf.forward * 1f;
 	}
@@ -288,7 +287,7 @@ public class VehicleInputManager : CarController
 		bool firstPersonCamera = fp.tag == "FirstPersonCamera";
 		bool followCamera = !firstPersonCamera && fp.tag == "FollowCamera";
 		// Cameras tagged FirstPersonCamera always show interior objects.
-		ActivateFirstPersonObjects(firstPersonCamera ? true : firstPersonObjects);
+		ActivateFirstPersonObjects(firstPersonCamera || firstPersonObjects);
 		foreach(GameObject go in Headlamps)
 		{
 			// Restores a flare stashed by the top camera, which strips flares from lit lamps.
@@ -569,7 +568,7 @@ public class VehicleInputManager : CarController
 		set
 		{
 			// The setter stores the raw value, so reading back a set value returns it scaled.
-			_travelDistance = (float)value;
+			_travelDistance = value;
 		}
 	}
 	public float Velocity
