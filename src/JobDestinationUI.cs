@@ -251,9 +251,6 @@ public class JobDestinationUI : MonoBehaviour {
 		// Deactivate dialog
 		gameObject.SetActive(false);
 
-        // Not used below.
-        UIToggle ut = UIToggle.current;
-
         // Store
         _jd = _job.GetDestinationID(_id_);
         _job.DestinationCompany = _jd.Name;
